@@ -36,6 +36,8 @@ namespace SiemensPLC_print
         public SiemensPLC_print()
         {
             InitializeComponent();
+            // 先创建日志框的句柄，工作线程调用 LogOut 时才会经 Invoke 回到界面线程
+            IntPtr logHandle = textLog.Handle;
 
             Thread th = new Thread(ReadMethod);
             th.IsBackground = true;
