@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using PlcStandIn;
+using SiemensPLC_print.Properties;
+using Xunit;
+
+namespace SiemensPLC_print.Tests
+{
+    /// <summary>
+    /// 测试夹具：PLC替身在127.0.0.1:102，窗体像Main一样在自己的UI线程上运行。
+    /// 标准输出（BarTender替身打印的标签、PLC替身收到的写入）收集到 Output。
+    /// </summary>
+    public class FormFixture
+    {
+        public readonly PlcServer Plc = new PlcServer();
+        private readonly StringWriter output = new StringWriter();
+        private readonly TextWriter synced;
+        public SiemensPLC_print Form;
+
+        public FormFixture()
+        {
+            synced = TextWriter.Synchronized(output);
+            Console.SetOut(synced);
+            Plc.Start("127.0.0.1", 102);
+            Settings s = Settings.Default;
+            s.SN = "";
+            s.PLCip = s.PLC1500IP = "127.0.0.1";
+            s.Time_delay = "150";
+            s.out_delay = "300";
+            s.ck = "1";
+            Form = StartForm(20000);
+            Assert.True(WaitFor(() => Log.Contains("1500PLC") && Log.Contains("Smart200")));
+        }
+
+        public static SiemensPLC_print StartForm(int port)
+        {
+            SiemensPLC_print form = null;
+            ManualResetEvent shown = new ManualResetEvent(false);
+            Thread ui = new Thread(() =>
+            {
+                form = new SiemensPLC_print();
+                Field<TextBox>(form, "text_port").Text = port.ToString();
+                form.Shown += (o, e) => shown.Set();
+                Application.Run(form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(shown.WaitOne(30000));
+            return form;
+        }
+
+        public string Output
+        {
+            get { lock (synced) { return output.ToString(); } }
+        }
+
+        public string Log
+        {
+            get { return Ui(() => Get<TextBox>("textLog").Text); }
+        }
+
+        public static T Field<T>(object form, string name)
+        {
+            return (T)typeof(SiemensPLC_print).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        public T Get<T>(string name)
+        {
+            return Field<T>(Form, name);
+        }
+
+        public T Ui<T>(Func<T> f)
+        {
+            return (T)Form.Invoke(f);
+        }
+
+        public void Ui(Action a)
+        {
+            Form.Invoke(a);
+        }
+
+        public static bool WaitFor(Func<bool> condition, int ms = 15000)
+        {
+            for (int i = 0; i < ms / 50; i++)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                Thread.Sleep(50);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// 等待文字为 text 的消息框，读出后关闭它
+        /// </summary>
+        public bool CloseMessageBox(string text, int ms = 15000)
+        {
+            return WaitFor(() => Ui(() =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"
+                    && (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f) == text);
+                box?.Close();
+                return box != null;
+            }), ms);
+        }
+    }
+
+    [CollectionDefinition("form")]
+    public class FormCollection : ICollectionFixture<FormFixture>
+    {
+    }
+}
