@@ -350,19 +350,19 @@ namespace SiemensPLC_print
             string b16, string b17, string b18, string b19, string b20)
         {
             //读入GIF图片的显示
-            picPreview.Image = Image.FromFile(Application.StartupPath+"\\updating.gif");
+            picPreview.Image = Image.FromFile(System.IO.Path.Combine(Application.StartupPath, "updating.gif"));
             try
             {
-                //打印机名字产
-
-                if (cboPrinters.SelectedItem != null)
-                    format.PrintSetup.PrinterName = cboPrinters.SelectedItem.ToString();
                 //加载模板格式的方法，文件名必须是tw结尾
                 string nm = TemplateID;
                 string printpath = Application.StartupPath;
                 // The template file is BartenderFomat\<TemplateID>.btw under the program folder.
                 // It is reopened on every call, so a new or edited file is used without a restart.
                 format = engine.Documents.Open(printpath + @"\BartenderFomat\" + nm + ".btw");
+                //打印机名字产
+
+                if (cboPrinters.SelectedItem != null)
+                    format.PrintSetup.PrinterName = cboPrinters.SelectedItem.ToString();
 
                 // These substring names must exist in the template. Any exception while opening,
                 // filling or printing is caught below and returned as 打印失败.

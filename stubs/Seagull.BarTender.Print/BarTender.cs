@@ -146,7 +146,7 @@ namespace Seagull.BarTender.Print
         {
             using (Bitmap image = new Bitmap(resolution.Width, resolution.Height))
             using (Graphics g = Graphics.FromImage(image))
-            using (Font font = new Font(FontFamily.GenericSansSerif, Math.Max(1f, resolution.Height / (SubStrings.Values.Count + 1f) / 1.3f), GraphicsUnit.Pixel))
+            using (Font font = new Font(FontFamily.GenericSansSerif, Math.Max(1f, resolution.Height / (SubStrings.Values.Count + 1f) / 1.6f), GraphicsUnit.Pixel))
             {
                 g.Clear(Color.White);
                 g.DrawString(string.Join("\n", Lines), font, Brushes.Black, 0, 0);

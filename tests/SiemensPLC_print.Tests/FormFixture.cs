@@ -62,7 +62,12 @@ namespace SiemensPLC_print.Tests
 
         public string Log
         {
-            get { return Ui(() => Get<TextBox>("textLog").Text); }
+            get { return LogOf(Form); }
+        }
+
+        public static string LogOf(SiemensPLC_print form)
+        {
+            return Ui(form, () => Field<TextBox>(form, "textLog").Text);
         }
 
         public static T Field<T>(object form, string name)
@@ -75,9 +80,14 @@ namespace SiemensPLC_print.Tests
             return Field<T>(Form, name);
         }
 
+        public static T Ui<T>(Control form, Func<T> f)
+        {
+            return (T)form.Invoke(f);
+        }
+
         public T Ui<T>(Func<T> f)
         {
-            return (T)Form.Invoke(f);
+            return Ui(Form, f);
         }
 
         public void Ui(Action a)
