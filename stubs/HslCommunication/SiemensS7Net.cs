@@ -3,6 +3,7 @@
 // (RFC 1006) to port 102 of the PLC. A PLC that can't be reached gives IsSuccess false.
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 
@@ -45,7 +46,7 @@ namespace HslCommunication.Profinet.Siemens
         private readonly string ip;
         private readonly object lockObj = new object();
         private bool persistent;
-        private TcpClient client;
+        private Socket client;
         private NetworkStream stream;
         private ushort pduRef;
 
@@ -150,13 +151,22 @@ namespace HslCommunication.Profinet.Siemens
 
         private void Connect()
         {
-            client = new TcpClient();
-            if (!client.ConnectAsync(ip, 102).Wait(2000))
+            // 非阻塞连接，最多等2秒
+            client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { Blocking = false };
+            try
             {
-                throw new TimeoutException("连接超时 " + ip);
+                client.Connect(IPAddress.Parse(ip), 102);
             }
+            catch (SocketException ex) when (ex.SocketErrorCode == SocketError.WouldBlock || ex.SocketErrorCode == SocketError.InProgress)
+            {
+            }
+            if (!client.Poll(2000000, SelectMode.SelectWrite) || (int)client.GetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Error) != 0)
+            {
+                throw new IOException("连接失败 " + ip);
+            }
+            client.Blocking = true;
             client.ReceiveTimeout = 3000;
-            stream = client.GetStream();
+            stream = new NetworkStream(client);
             // COTP连接请求：TPDU 1024，本地TSAP 01 00，远程TSAP 03 00（机架0插槽0）
             Send(new byte[] { 0x11, 0xE0, 0, 0, 0, 1, 0, 0xC0, 1, 0x0A, 0xC1, 2, 1, 0, 0xC2, 2, 3, 0 });
             if (Receive()[1] != 0xD0)
