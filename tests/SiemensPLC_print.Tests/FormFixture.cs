@@ -15,7 +15,7 @@ namespace SiemensPLC_print.Tests
     /// 测试夹具：PLC替身在127.0.0.1:102，窗体像Main一样在自己的UI线程上运行。
     /// 标准输出（BarTender替身打印的标签、PLC替身收到的写入）收集到 Output。
     /// </summary>
-    public class FormFixture
+    public class FormFixture : IDisposable
     {
         public readonly PlcServer Plc = new PlcServer();
         private readonly StringWriter output = new StringWriter();
@@ -35,6 +35,17 @@ namespace SiemensPLC_print.Tests
             s.ck = "1";
             Form = StartForm(20000);
             Assert.True(WaitFor(() => Log.Contains("1500PLC") && Log.Contains("Smart200")));
+        }
+
+        /// <summary>
+        /// 关掉剩下的消息框，再关闭窗体：卸载测试域之前释放窗体
+        /// </summary>
+        public void Dispose()
+        {
+            Func<List<Form>> boxes = () => Ui(() => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList());
+            boxes().ForEach(box => box.BeginInvoke(new Action(box.Close)));
+            WaitFor(() => boxes().Count == 0);
+            Form.Invoke(new Action(Form.Close));
         }
 
         public static SiemensPLC_print StartForm(int port)
@@ -109,16 +120,16 @@ namespace SiemensPLC_print.Tests
         }
 
         /// <summary>
-        /// 等待文字为 text 的消息框，读出后关闭它
+        /// 等待文字为 text 的消息框，关闭所有这样的消息框
         /// </summary>
         public bool CloseMessageBox(string text, int ms = 15000)
         {
             return WaitFor(() => Ui(() =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm"
-                    && (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f) == text);
-                box?.Close();
-                return box != null;
+                List<Form> boxes = Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm"
+                    && (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f) == text).ToList();
+                boxes.ForEach(box => box.BeginInvoke(new Action(box.Close)));
+                return boxes.Count > 0;
             }), ms);
         }
     }
