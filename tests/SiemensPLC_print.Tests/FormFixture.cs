@@ -42,9 +42,7 @@ namespace SiemensPLC_print.Tests
         /// </summary>
         public void Dispose()
         {
-            Func<List<Form>> boxes = () => Ui(() => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList());
-            boxes().ForEach(box => box.BeginInvoke(new Action(box.Close)));
-            WaitFor(() => boxes().Count == 0);
+            WaitFor(() => CloseMessageBoxes(text => true) == 0);
             Form.Invoke(new Action(Form.Close));
         }
 
@@ -124,13 +122,15 @@ namespace SiemensPLC_print.Tests
         /// </summary>
         public bool CloseMessageBox(string text, int ms = 15000)
         {
-            return WaitFor(() => Ui(() =>
-            {
-                List<Form> boxes = Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm"
-                    && (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f) == text).ToList();
-                boxes.ForEach(box => box.BeginInvoke(new Action(box.Close)));
-                return boxes.Count > 0;
-            }), ms);
+            return WaitFor(() => CloseMessageBoxes(t => t == text) > 0, ms);
+        }
+
+        private int CloseMessageBoxes(Func<string, bool> match)
+        {
+            List<Form> boxes = Ui(() => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm"
+                && match((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f))).ToList());
+            boxes.ForEach(box => box.BeginInvoke(new Action(box.Close)));
+            return boxes.Count;
         }
     }
 
