@@ -210,16 +210,19 @@ namespace SiemensPLC_print
                 LogOut("Smart200 PLC已连接");
 
                 // ck must be "1" exactly, as written by ckPLC_CheckedChanged. Time_delay and
-                // out_delay must hold digits, because int.Parse throws on an empty or non-numeric
-                // value. The form labels both in units of 10 ms, so 150 means 1.5 s.
+                // out_delay are written only when they hold a number, as the text boxes save them
+                // empty when cleared. The form labels both in units of 10 ms, so 150 means 1.5 s.
                 if (ck == "1")
                 {
+                    int value;
                     //启动贴标监测
                     siemens.Write("M10.0", true);
                     //每个标签的贴标时长
-                    siemens.Write("V100", (ushort)int.Parse(Time_delay));
+                    if (int.TryParse(Time_delay, out value))
+                        siemens.Write("V100", (ushort)value);
                     //贴标检测超时的时长
-                    siemens.Write("V200", (ushort)int.Parse(out_delay));
+                    if (int.TryParse(out_delay, out value))
+                        siemens.Write("V200", (ushort)value);
                 }
             }
             else 

@@ -49,6 +49,16 @@ namespace SiemensPLC_print.Tests
         }
 
         [Fact]
+        public void EmptyDelaySettingStillStarts()
+        {
+            Settings.Default.Time_delay = "";
+            SiemensPLC_print form = FormFixture.StartForm(20003);
+            Assert.True(FormFixture.WaitFor(() => FormFixture.LogOf(form).Contains("Smart200 PLC已连接")));
+            form.Invoke(new Action(form.Close));
+            Settings.Default.Time_delay = "150";
+        }
+
+        [Fact]
         public void SettingsFieldsSaveAndWriteToSmart200()
         {
             TextBox delay = f.Get<TextBox>("text_delay"), outTime = f.Get<TextBox>("textOotTime"), ip = f.Get<TextBox>("txtPlcIp");
