@@ -684,11 +684,21 @@ namespace SiemensPLC_print
                 // has arrived so far, so a message may be split or merged with the next.
                 byte[] result = new byte[1024 * 1024 * 2];
                 //接受消息方法Receive
-                int recLen = socketReceive.Receive(result);
-                // Zero bytes means the client closed the connection; the thread for that client
-                // ends.
+                int recLen;
+                try
+                {
+                    recLen = socketReceive.Receive(result);
+                }
+                catch (SocketException)
+                {
+                    //客户端异常断开
+                    recLen = 0;
+                }
+                // Zero bytes means the client closed the connection; the socket is closed and the
+                // thread for that client ends.
                 if (recLen == 0)
                 {
+                    socketReceive.Close();
                     break;
                 }
                 string receiveMsg = Encoding.Default.GetString(result, 0, recLen).Trim();

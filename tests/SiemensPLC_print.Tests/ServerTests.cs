@@ -47,6 +47,11 @@ namespace SiemensPLC_print.Tests
             f.Form.SocketLisenSend("回复");
             byte[] buffer = new byte[64];
             Assert.Equal("回复", Encoding.Default.GetString(buffer, 0, second.GetStream().Read(buffer, 0, 64)));
+            // 客户端异常断开后服务端照常接受连接
+            first.Client.LingerState = new LingerOption(true, 0);
+            first.Client.Close();
+            TcpClient third = new TcpClient(ip, 20000);
+            Assert.True(FormFixture.WaitFor(() => f.Log.Contains(third.Client.LocalEndPoint + ":客户端连接成功")));
         }
 
         [Fact]
