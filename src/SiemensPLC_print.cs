@@ -58,8 +58,8 @@ namespace SiemensPLC_print
         
         /// <summary>
         /// Cleared while a request is handled and set again once the answer is written. An
-        /// exception inside the Invoke body leaves it false and ends the loop through the outer
-        /// catch.
+        /// exception inside the Invoke body is logged, an unanswered request gets 3, and it is set
+        /// again.
         /// </summary>
         bool read1500=true;
         /// <summary>
@@ -85,8 +85,8 @@ namespace SiemensPLC_print
             //读写测试
             try
             {
-                // Any exception here, including one thrown by Invoke or a PLC read, ends polling
-                // with nothing logged. It does not start again until the application restarts.
+                // An exception while a request is handled is caught inside the Invoke body, so
+                // polling goes on. Invoke itself throws once the form is closed, which ends polling.
                 while (read1500)
                 {
                     Thread.Sleep(100);
@@ -95,90 +95,103 @@ namespace SiemensPLC_print
                     // second request can start until the current one has been answered.
                     this.Invoke(new Action(() =>
                     {
-                        //读取检测的标识打印
-                        int result = plc1500.ReadInt16("DB504.0").Content;
-                        // Handshake on DB504.0: the PLC writes 1 to request a label. This code
-                        // answers 2 after a successful print and 3 after a failure. Any value
-                        // other than 1 is ignored, so the answer itself stops the same request
-                        // from printing twice.
-                        if (result == 1)
+                        try
                         {
-                            read1500 = false;
-                            LogOut("检测标识的值是："+Convert.ToString(result));
-                            labSkoket.Text = "测试线程";
-                            // Each request is read field by field. The first value, an S7 string
-                            // at DB504.2, is the template name. The next 50 are WStrings spaced 64
-                            // bytes apart, from 418 up to 3554. For example, 418 + 64 = 482, and
-                            // 418 + 49 × 64 = 3554.
-                            string B_20rn01 = plc1500.ReadString("DB504.2.0").Content;
-                            string B_20rc02 = plc1500.ReadWString("DB504.418.0").Content;
-                            string B_20rc04 = plc1500.ReadWString("DB504.482.0").Content;
-                            string B_20rc06 = plc1500.ReadWString("DB504.546.0").Content;
-                            string B_20rc08 = plc1500.ReadWString("DB504.610.0").Content;
-                            string B_20rc010 = plc1500.ReadWString("DB504.674.0").Content;
-                            string B_20rc012 = plc1500.ReadWString("DB504.738.0").Content;
-                            string A_20ro015 = plc1500.ReadWString("DB504.802.0").Content;
-                            string A_20ro016 = plc1500.ReadWString("DB504.866.0").Content;
-                            string A_20ro017 = plc1500.ReadWString("DB504.930.0").Content;
-                            string A_20ro018 = plc1500.ReadWString("DB504.994.0").Content;
-                            string B_20rc018 = plc1500.ReadWString("DB504.1058.0").Content;
-                            string A_20ro020 = plc1500.ReadWString("DB504.1122.0").Content;
-                            string B_20ro01 = plc1500.ReadWString("DB504.1186.0").Content;
-                            string B_20ro02 = plc1500.ReadWString("DB504.1250.0").Content;
-                            string B_20ro03 = plc1500.ReadWString("DB504.1314.0").Content;
-                            string B_20ro04 = plc1500.ReadWString("DB504.1378.0").Content;
-                            string B_20ro05 = plc1500.ReadWString("DB504.1442.0").Content;
-                            string B_20ro06 = plc1500.ReadWString("DB504.1506.0").Content;
-                            string B_20ro07 = plc1500.ReadWString("DB504.1570.0").Content;
-                            string B_20ro08 = plc1500.ReadWString("DB504.1634.0").Content;
-                            string B_20ro09 = plc1500.ReadWString("DB504.1698.0").Content;
-                            string B_20ro010 = plc1500.ReadWString("DB504.1762.0").Content;
-                            string B_20ro011 = plc1500.ReadWString("DB504.1826.0").Content;
-                            string B_20ro012 = plc1500.ReadWString("DB504.1890.0").Content;
-                            string B_20ro013 = plc1500.ReadWString("DB504.1954.0").Content;
-                            string B_20ro014 = plc1500.ReadWString("DB504.2018.0").Content;
-                            string B_20ro015 = plc1500.ReadWString("DB504.2082.0").Content;
-                            string B_20ro016 = plc1500.ReadWString("DB504.2146.0").Content;
-                            string B_20ro017 = plc1500.ReadWString("DB504.2210.0").Content;
-                            string B_20ro018 = plc1500.ReadWString("DB504.2274.0").Content;
-                            string B_20ro019 = plc1500.ReadWString("DB504.2338.0").Content;
-                            string B_20ro020 = plc1500.ReadWString("DB504.2402.0").Content;
-                            string tag1 = plc1500.ReadWString("DB504.2466.0").Content;
-                            string tag2 = plc1500.ReadWString("DB504.2530.0").Content;
-                            string tag3 = plc1500.ReadWString("DB504.2594.0").Content;
-                            string tag4 = plc1500.ReadWString("DB504.2658.0").Content;
-                            string tag5 = plc1500.ReadWString("DB504.2722.0").Content;
-                            string tag6 = plc1500.ReadWString("DB504.2786.0").Content;
-                            string tag7 = plc1500.ReadWString("DB504.2850.0").Content;
-                            string tag8 = plc1500.ReadWString("DB504.2914.0").Content;
-                            string tag9 = plc1500.ReadWString("DB504.2978.0").Content;
-                            string tag10 = plc1500.ReadWString("DB504.3042.0").Content;
-                            string tag11 = plc1500.ReadWString("DB504.3106.0").Content;
-                            string tag12 = plc1500.ReadWString("DB504.3170.0").Content;
-                            string tag13 = plc1500.ReadWString("DB504.3234.0").Content;
-                            string tag14 = plc1500.ReadWString("DB504.3298.0").Content;
-                            string tag15 = plc1500.ReadWString("DB504.3362.0").Content;
-                            string tag16 = plc1500.ReadWString("DB504.3426.0").Content;
-                            string tag17 = plc1500.ReadWString("DB504.3490.0").Content;
-                            string tag18 = plc1500.ReadWString("DB504.3554.0").Content;
-                            //打印代码
-                            String msg = Print(B_20rn01, B_20rc02, B_20rc04, B_20rc06, B_20rc08, B_20rc010, B_20rc012, A_20ro015, A_20ro016, A_20ro017, A_20ro018, B_20rc018, A_20ro020, B_20ro01, B_20ro02, B_20ro03, B_20ro04, B_20ro05, B_20ro06, B_20ro07, B_20ro08, B_20ro09, B_20ro010, B_20ro011, B_20ro012, B_20ro013, B_20ro014, B_20ro015, B_20ro016, B_20ro017, B_20ro018, B_20ro019, B_20ro020, tag1, tag2, tag3, tag4, tag5, tag6, tag7, tag8, tag9, tag10, tag11, tag12, tag13, tag14, tag15, tag16, tag17, tag18);
-                            // This must match the exact string Print returns on success. Any other
-                            // text is treated as a failure and answered with 3.
-                            if (msg == "打印完成")
+                            //读取检测的标识打印
+                            int result = plc1500.ReadInt16("DB504.0").Content;
+                            // Handshake on DB504.0: the PLC writes 1 to request a label. This code
+                            // answers 2 after a successful print and 3 after a failure. Any value
+                            // other than 1 is ignored, so the answer itself stops the same request
+                            // from printing twice.
+                            if (result == 1)
                             {
-                                msg = "使用测试按钮打印完成";
-                                LogOut(msg);
-                                // Post-increment, so the label shows the value before it is
-                                // increased. Because count starts at 1, the first success displays
-                                // 1.
-                                labCount.Text = Convert.ToString(count++);
-                                PlayMusc();
-                                //打印后读写的返馈
-                                plc1500.Write("DB504.0", (short)int.Parse("2"));
-                                read1500 = true;
+                                read1500 = false;
+                                LogOut("检测标识的值是："+Convert.ToString(result));
+                                labSkoket.Text = "测试线程";
+                                // Each request is read field by field. The first value, an S7 string
+                                // at DB504.2, is the template name. The next 50 are WStrings spaced 64
+                                // bytes apart, from 418 up to 3554. For example, 418 + 64 = 482, and
+                                // 418 + 49 × 64 = 3554.
+                                string B_20rn01 = plc1500.ReadString("DB504.2.0").Content;
+                                string B_20rc02 = plc1500.ReadWString("DB504.418.0").Content;
+                                string B_20rc04 = plc1500.ReadWString("DB504.482.0").Content;
+                                string B_20rc06 = plc1500.ReadWString("DB504.546.0").Content;
+                                string B_20rc08 = plc1500.ReadWString("DB504.610.0").Content;
+                                string B_20rc010 = plc1500.ReadWString("DB504.674.0").Content;
+                                string B_20rc012 = plc1500.ReadWString("DB504.738.0").Content;
+                                string A_20ro015 = plc1500.ReadWString("DB504.802.0").Content;
+                                string A_20ro016 = plc1500.ReadWString("DB504.866.0").Content;
+                                string A_20ro017 = plc1500.ReadWString("DB504.930.0").Content;
+                                string A_20ro018 = plc1500.ReadWString("DB504.994.0").Content;
+                                string B_20rc018 = plc1500.ReadWString("DB504.1058.0").Content;
+                                string A_20ro020 = plc1500.ReadWString("DB504.1122.0").Content;
+                                string B_20ro01 = plc1500.ReadWString("DB504.1186.0").Content;
+                                string B_20ro02 = plc1500.ReadWString("DB504.1250.0").Content;
+                                string B_20ro03 = plc1500.ReadWString("DB504.1314.0").Content;
+                                string B_20ro04 = plc1500.ReadWString("DB504.1378.0").Content;
+                                string B_20ro05 = plc1500.ReadWString("DB504.1442.0").Content;
+                                string B_20ro06 = plc1500.ReadWString("DB504.1506.0").Content;
+                                string B_20ro07 = plc1500.ReadWString("DB504.1570.0").Content;
+                                string B_20ro08 = plc1500.ReadWString("DB504.1634.0").Content;
+                                string B_20ro09 = plc1500.ReadWString("DB504.1698.0").Content;
+                                string B_20ro010 = plc1500.ReadWString("DB504.1762.0").Content;
+                                string B_20ro011 = plc1500.ReadWString("DB504.1826.0").Content;
+                                string B_20ro012 = plc1500.ReadWString("DB504.1890.0").Content;
+                                string B_20ro013 = plc1500.ReadWString("DB504.1954.0").Content;
+                                string B_20ro014 = plc1500.ReadWString("DB504.2018.0").Content;
+                                string B_20ro015 = plc1500.ReadWString("DB504.2082.0").Content;
+                                string B_20ro016 = plc1500.ReadWString("DB504.2146.0").Content;
+                                string B_20ro017 = plc1500.ReadWString("DB504.2210.0").Content;
+                                string B_20ro018 = plc1500.ReadWString("DB504.2274.0").Content;
+                                string B_20ro019 = plc1500.ReadWString("DB504.2338.0").Content;
+                                string B_20ro020 = plc1500.ReadWString("DB504.2402.0").Content;
+                                string tag1 = plc1500.ReadWString("DB504.2466.0").Content;
+                                string tag2 = plc1500.ReadWString("DB504.2530.0").Content;
+                                string tag3 = plc1500.ReadWString("DB504.2594.0").Content;
+                                string tag4 = plc1500.ReadWString("DB504.2658.0").Content;
+                                string tag5 = plc1500.ReadWString("DB504.2722.0").Content;
+                                string tag6 = plc1500.ReadWString("DB504.2786.0").Content;
+                                string tag7 = plc1500.ReadWString("DB504.2850.0").Content;
+                                string tag8 = plc1500.ReadWString("DB504.2914.0").Content;
+                                string tag9 = plc1500.ReadWString("DB504.2978.0").Content;
+                                string tag10 = plc1500.ReadWString("DB504.3042.0").Content;
+                                string tag11 = plc1500.ReadWString("DB504.3106.0").Content;
+                                string tag12 = plc1500.ReadWString("DB504.3170.0").Content;
+                                string tag13 = plc1500.ReadWString("DB504.3234.0").Content;
+                                string tag14 = plc1500.ReadWString("DB504.3298.0").Content;
+                                string tag15 = plc1500.ReadWString("DB504.3362.0").Content;
+                                string tag16 = plc1500.ReadWString("DB504.3426.0").Content;
+                                string tag17 = plc1500.ReadWString("DB504.3490.0").Content;
+                                string tag18 = plc1500.ReadWString("DB504.3554.0").Content;
+                                //打印代码
+                                String msg = Print(B_20rn01, B_20rc02, B_20rc04, B_20rc06, B_20rc08, B_20rc010, B_20rc012, A_20ro015, A_20ro016, A_20ro017, A_20ro018, B_20rc018, A_20ro020, B_20ro01, B_20ro02, B_20ro03, B_20ro04, B_20ro05, B_20ro06, B_20ro07, B_20ro08, B_20ro09, B_20ro010, B_20ro011, B_20ro012, B_20ro013, B_20ro014, B_20ro015, B_20ro016, B_20ro017, B_20ro018, B_20ro019, B_20ro020, tag1, tag2, tag3, tag4, tag5, tag6, tag7, tag8, tag9, tag10, tag11, tag12, tag13, tag14, tag15, tag16, tag17, tag18);
+                                // This must match the exact string Print returns on success. Any other
+                                // text is treated as a failure and answered with 3.
+                                if (msg == "打印完成")
+                                {
+                                    msg = "使用测试按钮打印完成";
+                                    LogOut(msg);
+                                    // Post-increment, so the label shows the value before it is
+                                    // increased. Because count starts at 1, the first success displays
+                                    // 1.
+                                    labCount.Text = Convert.ToString(count++);
+                                    PlayMusc();
+                                    //打印后读写的返馈
+                                    plc1500.Write("DB504.0", (short)int.Parse("2"));
+                                    read1500 = true;
+                                }
+                                else
+                                {
+                                    plc1500.Write("DB504.0", (short)int.Parse("3"));
+                                    read1500 = true;
+                                }
                             }
-                            else
+                        }
+                        catch (Exception ex)
+                        {
+                            //出错时记录日志，未答复的请求答复3，继续轮询
+                            LogOut(ex.Message);
+                            if (!read1500)
                             {
                                 plc1500.Write("DB504.0", (short)int.Parse("3"));
                                 read1500 = true;
@@ -581,9 +594,7 @@ namespace SiemensPLC_print
       private  void PlayMusc() 
         {
             SoundPlayer sp = new SoundPlayer();
-            // The path is relative, so it resolves against the current working directory rather
-            // than the program folder.
-            sp.SoundLocation = ".\\OK.wav";//这里是音频文件路径
+            sp.SoundLocation = System.IO.Path.Combine(Application.StartupPath, "OK.wav");//这里是音频文件路径
             sp.Load();
             sp.Play();
         

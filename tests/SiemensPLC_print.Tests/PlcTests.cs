@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using SiemensPLC_print.Properties;
@@ -22,8 +23,12 @@ namespace SiemensPLC_print.Tests
         public void PrintRequestPrintsTemplateAndAnswers2()
         {
             double count = f.Form.count;
+            // 工作目录不是程序目录时也要答复
+            string folder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetTempPath();
             f.Plc.Request("18974 " + string.Join(" ", Enumerable.Range(1, 50).Select(i => "请求" + i)));
             Assert.True(FormFixture.WaitFor(() => db504[1] == 2));
+            Environment.CurrentDirectory = folder;
             Assert.Contains("序列号1=请求1" + Environment.NewLine, f.Output);
             Assert.Contains("标签信息20=请求50" + Environment.NewLine, f.Output);
             Assert.Equal(count + 1, f.Form.count);
