@@ -374,6 +374,12 @@ namespace SiemensPLC_print
                 string printpath = Application.StartupPath;
                 // The template file is BartenderFomat\<TemplateID>.btw under the program folder.
                 // It is reopened on every call, so a new or edited file is used without a restart.
+                //关闭上一次打开的模板
+                if (format != null)
+                {
+                    format.Close(SaveOptions.DoNotSaveChanges);
+                    format = null;
+                }
                 format = engine.Documents.Open(printpath + @"\BartenderFomat\" + nm + ".btw");
                 //打印机名字产
 

@@ -124,6 +124,13 @@ namespace Seagull.BarTender.Print
         }
 
         /// <summary>
+        /// 关闭模板：打开时文件已读完，替身不占用要释放的资源
+        /// </summary>
+        public void Close(SaveOptions options)
+        {
+        }
+
+        /// <summary>
         /// 打印：每份标签把打印机名和每个子字符串写到标准输出
         /// </summary>
         public void Print()
