@@ -467,8 +467,10 @@ namespace SiemensPLC_print
         /// </summary>
         private void PrintPreview()
         {
-            // A new temporary file is created on every preview. The image is exported at the
-            // picture box's current size.
+            // A new temporary file is created on every preview and the previous one is deleted.
+            // The image is exported at the picture box's current size.
+            if (ImageOut != "")
+                System.IO.File.Delete(ImageOut);
             ImageOut = System.IO.Path.GetTempFileName();
             try
             {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -32,6 +33,7 @@ namespace SiemensPLC_print.Tests
                 Assert.Equal(count.ToString(), f.Ui(() => f.Get<Label>("labCount").Text));
                 Assert.Equal(count + 1, f.Form.count);
                 Assert.NotEqual(previewFile, f.Ui(() => preview.ImageLocation));
+                Assert.False(File.Exists(previewFile));
             }
             Assert.Contains(label, f.Output);
             Assert.Contains("使用测试按钮打印完成", f.Log);
