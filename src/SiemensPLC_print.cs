@@ -177,12 +177,12 @@ namespace SiemensPLC_print
                                     labCount.Text = Convert.ToString(count++);
                                     PlayMusc();
                                     //打印后读写的返馈
-                                    plc1500.Write("DB504.0", (short)int.Parse("2"));
+                                    plc1500.Write("DB504.0", (short)2);
                                     read1500 = true;
                                 }
                                 else
                                 {
-                                    plc1500.Write("DB504.0", (short)int.Parse("3"));
+                                    plc1500.Write("DB504.0", (short)3);
                                     read1500 = true;
                                 }
                             }
@@ -193,7 +193,7 @@ namespace SiemensPLC_print
                             LogOut(ex.Message);
                             if (!read1500)
                             {
-                                plc1500.Write("DB504.0", (short)int.Parse("3"));
+                                plc1500.Write("DB504.0", (short)3);
                                 read1500 = true;
                             }
                         }
