@@ -370,7 +370,6 @@ namespace SiemensPLC_print
             try
             {
                 //加载模板格式的方法，文件名必须是tw结尾
-                string nm = TemplateID;
                 string printpath = Application.StartupPath;
                 // The template file is BartenderFomat\<TemplateID>.btw under the program folder.
                 // It is reopened on every call, so a new or edited file is used without a restart.
@@ -380,7 +379,7 @@ namespace SiemensPLC_print
                     format.Close(SaveOptions.DoNotSaveChanges);
                     format = null;
                 }
-                format = engine.Documents.Open(printpath + @"\BartenderFomat\" + nm + ".btw");
+                format = engine.Documents.Open(printpath + @"\BartenderFomat\" + TemplateID + ".btw");
                 //打印机名字产
 
                 if (cboPrinters.SelectedItem != null)
